@@ -281,13 +281,13 @@ namespace UnityEngine
 					send(c,"Start");
 				}
 			}
-			foreach(Component c in behaviours(c=>true))
+			foreach(Component c in behaviours(c=>c.started))
 			{
 				send(c,"Update");
 			}
 			if(Time.timeScale>0)
 			{
-				foreach(Component c in behaviours(c=>true))
+				foreach(Component c in behaviours(c=>c.started))
 				{
 					send(c,"FixedUpdate");
 				}
@@ -304,7 +304,7 @@ namespace UnityEngine
 				}
 			}
 			GUI.drawn.Clear();
-			foreach(Component c in behaviours(c=>true))
+			foreach(Component c in behaviours(c=>c.started))
 			{
 				send(c,"OnGUI");
 			}
