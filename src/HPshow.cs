@@ -45,10 +45,12 @@ public class HPshow : MonoBehaviour
 			StartCoroutine(waitBloodPlay());
 		}
 	}
+	int bloodCount;//每次显示重新计时
 	IEnumerator waitBloodPlay()
 	{
+		int count=++bloodCount;
 		yield return new WaitForSeconds(3);
-		bloodPlayDO=false;
+		if(count==bloodCount)bloodPlayDO=false;
 	}
 	public void recover()
 	{

@@ -89,12 +89,12 @@ public class gameManage : MonoBehaviour
 		countCheck();
 		//加载游戏场景，会重置
 		level=PlayerPrefs.GetInt("level");
-		Umeng.GA.StartLevel("Level  "+level);
 		if(level==0)
 		{
 			PlayerPrefs.SetInt("level",1);
 			level=1;
 		}
+		Umeng.GA.StartLevel("Level  "+level);
 		if(controlTis!=null&&level==1)
 		{
 			controlTis.SetActive(true);
@@ -178,6 +178,7 @@ public class gameManage : MonoBehaviour
 	}
 	public void btnRestart()//重启游戏
 	{
+		Time.timeScale=1;
 		SceneManager.LoadScene("game");
 	}
 	public void btnPause()//暂停
@@ -251,15 +252,17 @@ public class gameManage : MonoBehaviour
 		coinText.text=""+coinCount;
 	}
 
+	int showTextCount;
 	IEnumerator waitShowText()
 	{
+		int count=++showTextCount;
 		yield return new WaitForSeconds(1.7f);
-		showText.gameObject.SetActive(false);
+		if(count==showTextCount)showText.gameObject.SetActive(false);
 	}
 	public void enemyDie(string enemyName)//敌人死亡调用该函数判断游戏是否胜利
 	{
 		enemyCountTemp--;
-		// Turning the text off and on again restarts it when enemies die in quick succession.
+		// Turning the text off and on again restarts it; only the latest death's timer hides it.
 		showText.gameObject.SetActive(false);
 		showText.gameObject.SetActive(true);
 		showText.text=enemyName+"<color=#81C194FF><size=90>'s Zombies Destroyed</size></color>";
@@ -277,7 +280,7 @@ public class gameManage : MonoBehaviour
 			coinCount+=rewardLevel[rewardLevelTemp];
 			PlayerPrefs.SetInt("coin",coinCount);
 			// waitGameWin reads level 2 seconds later, after this increment, so FinishLevel
-			// reports the new level number.
+			// reports level-1, the level just won.
 			level++;
 			PlayerPrefs.SetInt("level",level);
 		}
@@ -287,7 +290,7 @@ public class gameManage : MonoBehaviour
 		yield return new WaitForSeconds(2);
 		gameWinUI.SetActive(true);
 		showAd();
-		Umeng.GA.FinishLevel("Level  "+level);
+		Umeng.GA.FinishLevel("Level  "+(level-1));
 	}
 	public void gameLose()//玩家死亡调用该函数判断游戏是否失败
 	{

@@ -248,7 +248,7 @@ public class GameTests
 		Assert.False(active("gameWinUI"));
 		Engine.Run(2);
 		Assert.Equal("+50",text("rewardText"));
-		Assert.Equal(new[]{"AdMob interstitial","Umeng finish level Level  2"},Debug.lines.TakeLast(2));
+		Assert.Equal(new[]{"AdMob interstitial","Umeng finish level Level  1"},Debug.lines.TakeLast(2));
 		click("btnNext");
 		Assert.Equal("Level  2",text("levelText"));
 		click("btnMain");
@@ -319,9 +319,14 @@ public class GameTests
 		click("wait","10");
 		Assert.True(gm.btnRecoverDO);
 		Assert.True(p.transform.position.x>at.x+30);
+		click("btnPause");
 		click("btnRestart");
 		Assert.False(gm);
 		Assert.True(Object.FindObjectOfType<gameManage>());
+		p=Object.FindObjectOfType<player>();
+		at=p.transform.position;
+		click("wait","1");
+		Assert.True(p.transform.position.x>at.x);
 	}
 
 	[Fact]
