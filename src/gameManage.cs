@@ -126,8 +126,8 @@ public class gameManage : MonoBehaviour
 		// entry per enemy.
 		for(int i=0;i<enemyCountLevel[levelTempEnemyCount];i++)//设置敌人
 		{
-			GameObject[] enemyWalkPoints2=GameObject.FindGameObjectsWithTag("enemyWalkPoint");
-			Transform randomwalkPoint=enemyWalkPoints2[Random.Range(0,enemyWalkPoints2.Length)].transform;
+			GameObject[] freeWalkPoints=GameObject.FindGameObjectsWithTag("enemyWalkPoint");
+			Transform randomwalkPoint=freeWalkPoints[Random.Range(0,freeWalkPoints.Length)].transform;
 			enemy e=Instantiate(Resources.Load("enemyTarget")as GameObject,randomwalkPoint.position,Quaternion.identity).GetComponent<enemy>();
 			e.zombieObj=zombieObj;
 			// The integer Random.Range excludes its maximum, so with a base count of 10 the horde
@@ -144,9 +144,9 @@ public class gameManage : MonoBehaviour
 			e.level=level;
 			e.setArrowNameText(arrowNameTexts[i]);
 			// The names are split into equal blocks, one per enemy, so two enemies never share a
-			// name. With 25 names and 3 enemies, a is 8 and enemy 1 draws from indices 8 to 15.
-			int a=Mathf.FloorToInt(enemyName.Length/enemyCountLevel[levelTempEnemyCount]);
-			e.nameText=enemyName[Random.Range(i*a,i*a+a)];
+			// name. With 25 names and 3 enemies, a block is 8 and enemy 1 draws from indices 8 to 15.
+			int nameBlock=enemyName.Length/enemyCountLevel[levelTempEnemyCount];
+			e.nameText=enemyName[Random.Range(i*nameBlock,i*nameBlock+nameBlock)];
 
 			GameObject nameInUITemp=Instantiate(nameInUI,nameInUI.transform.position,Quaternion.identity);
 			nameInUITemp.GetComponent<Text>().text=e.nameText;
@@ -162,9 +162,9 @@ public class gameManage : MonoBehaviour
 		playerScript.zombieObj=zombieObj;
 		// Only walk points not taken by an enemy are still active, so the player never starts on
 		// an enemy's point.
-		GameObject[] enemyWalkPoints3=GameObject.FindGameObjectsWithTag("enemyWalkPoint");
-		Transform randomwalkPoint1=enemyWalkPoints3[Random.Range(0,enemyWalkPoints3.Length)].transform;
-		playerScript.gameObject.transform.position=randomwalkPoint1.position;//随机设置玩家初始位置
+		GameObject[] playerWalkPoints=GameObject.FindGameObjectsWithTag("enemyWalkPoint");
+		Transform playerWalkPoint=playerWalkPoints[Random.Range(0,playerWalkPoints.Length)].transform;
+		playerScript.gameObject.transform.position=playerWalkPoint.position;//随机设置玩家初始位置
 		playerScript.begin();
 		// enemyWalkPoints was collected before any point was deactivated, so it still holds every
 		// point.
@@ -214,8 +214,8 @@ public class gameManage : MonoBehaviour
 			btnL.begin();
 			btnL.btnName="btnRecover";//设置btnLock
 			btnL.CD=btnRecoverCD;
-			GameObject[] zombieObj=GameObject.FindGameObjectsWithTag("zombie");
-			foreach(GameObject z in zombieObj)
+			GameObject[] zombies=GameObject.FindGameObjectsWithTag("zombie");
+			foreach(GameObject z in zombies)
 			{
 				zombie zombieScript=z.GetComponent<zombie>();
 				if(zombieScript.isPlayer)
@@ -321,9 +321,9 @@ public class gameManage : MonoBehaviour
 	{
 		if(UnityJsonHelper.key_a==2)
 		{
-			int temp=PlayerPrefs.GetInt(vCount,0);
-			temp++;
-			if(temp>=5)
+			int adCount=PlayerPrefs.GetInt(vCount,0);
+			adCount++;
+			if(adCount>=5)
 			{
 				if(UnityMyHelper.Instance().readyRewardVideo())
 				{
@@ -333,9 +333,9 @@ public class gameManage : MonoBehaviour
 				{
 					AdmobHelper.Instance().ShowInterstitial();
 				}
-				temp=0;
+				adCount=0;
 			}
-			PlayerPrefs.SetInt(vCount,temp);
+			PlayerPrefs.SetInt(vCount,adCount);
 		}
 		else
 		{
