@@ -66,19 +66,19 @@ public class HPshow : MonoBehaviour
 			point=new Vector2(point.x,Screen.height-point.y);//把屏幕左下角坐标（0,0）更改为GUI的屏幕左上角坐标系（0，0）      
 			// The bar width scales with screen width and maximum HP. On a 1280-wide screen with
 			// HPAll at 100, the bar is 50 px wide and 5 px tall.
-			float Lengths=Screen.width*HPAll/2/1280;	
-			float HP_height = Lengths/10;
+			float HP_length=Screen.width*HPAll/2/1280;	
+			float HP_height = HP_length/10;
 			if(HP<0)HP=0;//最后做个判断，如果HP<0  HP=0,  
-			float HP_width = Lengths*HP/HPAll; 
+			float HP_width = HP_length*HP/HPAll; 
 			//所有图片都是一节节组成的 所以坐标是自身的中心点 ，不要用Label坐标来计算，Gui.Drawtexture可以单独画图片，可以想像GUI的坐标系是以自己的屏幕为底部，左上角为（0，0）的坐标系  
-			GUI.DrawTexture(new Rect(point.x-Lengths/2, point.y-HP_height, Lengths, HP_height),blood_black); 		
+			GUI.DrawTexture(new Rect(point.x-HP_length/2, point.y-HP_height, HP_length, HP_height),blood_black); 		
 			if(isPlayer)
 			{
-				GUI.DrawTexture(new Rect(point.x-Lengths/2, point.y-HP_height, HP_width, HP_height),blood_red); 
+				GUI.DrawTexture(new Rect(point.x-HP_length/2, point.y-HP_height, HP_width, HP_height),blood_red); 
 			}
 			else
 			{
-				GUI.DrawTexture(new Rect(point.x-Lengths/2, point.y-HP_height, HP_width, HP_height),blood_green); 
+				GUI.DrawTexture(new Rect(point.x-HP_length/2, point.y-HP_height, HP_width, HP_height),blood_green); 
 			}
 		}
 	}
