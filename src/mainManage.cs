@@ -126,9 +126,9 @@ public class mainManage : MonoBehaviour
 		AdmobHelper.Instance().HideBanner();
 		StartCoroutine(GetText());//获取json信息
 
-		Dictionary<string, string> dict1 = new Dictionary<string, string> ();
-		dict1["value"]=GetSignatureMD5Hash();
-		Umeng.Analytics.Event("sign", dict1);
+		Dictionary<string, string> signDict = new Dictionary<string, string> ();
+		signDict["value"]=GetSignatureMD5Hash();
+		Umeng.Analytics.Event("sign", signDict);
 	}
 	public void btnUpgradeSpeed()//速度升级按钮
 	{
@@ -350,25 +350,23 @@ public class mainManage : MonoBehaviour
 
 		if( attributes != null && attributes.Length > 0)
 		{
+			byte[] bytes = attributes[0].Call<byte[]>( "toByteArray" );
+			string hash = GetMD5Hash( bytes );
+
+			hash=hash.ToUpper();
+			StringBuilder md5 = new StringBuilder();
+			for(int i=0;i<hash.Length;i++)
 			{
-				byte[] bytes = attributes[0].Call<byte[]>( "toByteArray" );
-				string hash = GetMD5Hash( bytes );
-
-				hash=hash.ToUpper();
-				StringBuilder md5 = new StringBuilder();
-				for(int i=0;i<hash.Length;i++)
+				// A colon goes before every even index except 0. 32 hex digits give 16 pairs
+				// and 15 colons.
+				if(i>0 && ((i%2)==0))
 				{
-					// A colon goes before every even index except 0. 32 hex digits give 16 pairs
-					// and 15 colons.
-					if(i>0 && ((i%2)==0))
-					{
-						md5.Append(':');
-					}
-					md5.Append(hash[i]);
-
+					md5.Append(':');
 				}
-				return md5.ToString();
+				md5.Append(hash[i]);
+
 			}
+			return md5.ToString();
 		}
 		return null;
 
